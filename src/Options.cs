@@ -310,7 +310,7 @@ namespace IsotropicLightingModels
 
     public enum ReflectionModel
     {
-        None,
+        NoShader,
         Phong,
         Blinn_Phong,
         Lyon,

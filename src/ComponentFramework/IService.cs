@@ -1,0 +1,9 @@
+namespace ComponentFramework
+{
+    /// <summary>
+    /// Marks an interface under which a component serves the others.
+    /// </summary>
+    public interface IService
+    {
+    }
+}
