@@ -40,25 +40,20 @@ namespace IsotropicLightingModels
                         case KeyState.Released: keyStates.Remove(key); break;
                     }
 
-            // call InputEngine.GetKeyBuffer (call it keyBufferCount)
             int keyBufferCount = 0;
             InputEngine.GetKeyBuffer(keyBuffer, ref keyBufferCount);
 
-            // loop from 0 to keyBufferCount-1
             for (int i = 0; i < keyBufferCount; ++i)
             {
-                // get a copy of keyBuffer[i]
                 TV_KEYDATA keyData = keyBuffer[i];
 
                 // the key will always be Pressed --> Down, Released --> Up
-                CONST_TV_KEY key = (CONST_TV_KEY)keyBuffer[i].Key;
+                CONST_TV_KEY key = (CONST_TV_KEY)keyData.Key;
                 KeyState keyState = keyData.Pressed == 1 ? KeyState.Pressed :
                     keyData.Released == 1 ? KeyState.Released : KeyState.Up;
 
-                // remove the key from keyStates
                 keyStates.Remove(key);
 
-                // if keyState != Up, add it to keyStates
                 if (keyState != KeyState.Up)
                     keyStates.Add(key, keyState);
             }
