@@ -53,7 +53,7 @@ namespace IsotropicLightingModels
             LightEngine.EnableLight(DirectionalLight.Index, true);
 
             // set our point lights
-            for (int i = 0; i < 4; ++i)
+            for (int i = 0; i < PointLights.Length; ++i)
             {
                 PointLights[i] = new Light
                 {
@@ -114,11 +114,11 @@ namespace IsotropicLightingModels
                 return;
 
             accumulatedTime += elapsedTime;
-            float floatTime = (float)accumulatedTime.TotalSeconds;
+            float seconds = (float)accumulatedTime.TotalSeconds;
 
             for (int i = 0; i < PointLights.Length; ++i)
             {
-                PointLights[i].Settings.position = MathLibrary.MoveAroundPoint(new TV_3DVECTOR(0, 20, 0), 100, floatTime + MathHelper.HalfPi * i, 0);
+                PointLights[i].Settings.position = MathLibrary.MoveAroundPoint(new TV_3DVECTOR(0, 20, 0), 100, seconds + MathHelper.HalfPi * i, 0);
                 LightEngine.SetLight(PointLights[i].Index, ref PointLights[i].Settings);
             }
         }

@@ -64,15 +64,15 @@ namespace IsotropicLightingModels
             int diffuseTexture = TextureFactory.LoadTexture("Diffuse.dds");
             int heightTexture = TextureFactory.LoadTexture("Height.dds");
             int normalTexture = TextureFactory.LoadTexture("NormalSpec.dds");
-            int blackTexture = TextureFactory.LoadTexture("Flat.dds");
+            int flatTexture = TextureFactory.LoadTexture("Flat.dds");
             int whiteTexture = TextureFactory.LoadTexture("White.dds");
             int emissiveTexture = TextureFactory.LoadTexture("Emissive.dds");
 
             this.Textures = new Dictionary<CONST_TV_LAYER, Dictionary<bool, int>>
             {
                 { CONST_TV_LAYER.TV_LAYER_BASETEXTURE, new Dictionary<bool, int> { { true, diffuseTexture }, { false, whiteTexture } } },
-                { CONST_TV_LAYER.TV_LAYER_NORMALMAP, new Dictionary<bool, int> { { true, normalTexture }, { false, blackTexture } } },
-                { CONST_TV_LAYER.TV_LAYER_HEIGHTMAP, new Dictionary<bool, int> { { true, heightTexture }, { false, blackTexture } } },
+                { CONST_TV_LAYER.TV_LAYER_NORMALMAP, new Dictionary<bool, int> { { true, normalTexture }, { false, flatTexture } } },
+                { CONST_TV_LAYER.TV_LAYER_HEIGHTMAP, new Dictionary<bool, int> { { true, heightTexture }, { false, flatTexture } } },
                 { CONST_TV_LAYER.TV_LAYER_EMISSIVE, new Dictionary<bool, int> { { true, emissiveTexture }, { false, whiteTexture } } },
             };
 
@@ -117,9 +117,9 @@ namespace IsotropicLightingModels
             {
                 accumulatedTime += elapsedTime;
                 Floor.RotateY((float)-elapsedTime.TotalSeconds / 4f, true);
-                var floatTime = (float)Math.Sin(accumulatedTime.TotalSeconds);
-                var floatTime2 = (float)Math.Cos(accumulatedTime.TotalSeconds);
-                MainMesh.SetScale(floatTime / 2 + 1.0f, floatTime2 / 2 + 1.0f, floatTime / 2 + 1.0f);
+                var sine = (float)Math.Sin(accumulatedTime.TotalSeconds);
+                var cosine = (float)Math.Cos(accumulatedTime.TotalSeconds);
+                MainMesh.SetScale(sine / 2 + 1.0f, cosine / 2 + 1.0f, sine / 2 + 1.0f);
             }
         }
 
