@@ -43,16 +43,16 @@ namespace IsotropicLightingModels
             changed(oldValue, Value);
         }
 
-        public static implicit operator T(Eventful<T> eventAware)
+        public static implicit operator T(Eventful<T> eventful)
         {
-            return eventAware.Value;
+            return eventful.Value;
         }
 
         public static implicit operator Eventful<T>(T value)
         {
-            Eventful<T> eventAware = new Eventful<T>();
-            eventAware.Value = value;
-            return eventAware;
+            Eventful<T> eventful = new Eventful<T>();
+            eventful.Value = value;
+            return eventful;
         }
 
         public override string ToString()
